@@ -59,7 +59,7 @@ public sealed class PelnoVikPlugin : BaseUnityPlugin
         GUIManager.OnCustomGUIAvailable -= ExchangeMenu.OnCustomGUIAvailable;
         CurrencyConfig.AllowTraderSales.SettingChanged -= OnTraderSaleSettingChanged;
         ExchangeMenu.Close();
-        _harmony?.UnpatchSelf();
+        _harmony?.UnpatchAll(PluginGuid);
     }
 
     private void Update()

@@ -58,6 +58,9 @@ namespace PelnoVik
                 }
             }
 
+            ConfigureExchangeChild<CoinExchangeInteract>(table, "exchange_coins");
+            ConfigureExchangeChild<VanillaCoinExchangeInteract>(table, "exchange_vanilla");
+
             Container container = table.GetComponent<Container>() ?? table.AddComponent<Container>();
             ConfigureContainer(container);
 
@@ -71,6 +74,22 @@ namespace PelnoVik
             TableChestInteract interactBox = exchangeBox.GetComponent<TableChestInteract>() ?? exchangeBox.gameObject.AddComponent<TableChestInteract>();
             interactBox.Configure(container);
             ConfigureLidAnimation(exchangeBox.gameObject, container);
+        }
+
+        private static void ConfigureExchangeChild<T>(GameObject table, string childName) where T : MonoBehaviour
+        {
+            Transform child = PrefabRuntimeUtility.FindChildRecursive(table.transform, childName);
+            if (child == null)
+            {
+                PelnoVikPlugin.Instance.ModLogger.LogError("RWc_Table is missing required child '" + childName + "'.");
+                return;
+            }
+
+            PrefabRuntimeUtility.EnsureCollider(child.gameObject);
+            if (child.GetComponent<T>() == null)
+            {
+                child.gameObject.AddComponent<T>();
+            }
         }
 
         private static void ConfigureChestPrefab(GameObject chest)
