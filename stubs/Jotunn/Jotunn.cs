@@ -71,11 +71,9 @@ namespace Jotunn.Entities
         public CustomItem(GameObject itemPrefab, bool fixReference)
         {
             ItemPrefab = itemPrefab;
-            ItemDrop = itemPrefab.GetComponent<ItemDrop>();
         }
 
         public GameObject ItemPrefab { get; }
-        public ItemDrop ItemDrop { get; }
     }
 
     public sealed class CustomPiece

@@ -316,11 +316,7 @@ public sealed class Transform : Component, IEnumerable
 
     public Quaternion localRotation { get; set; } = Quaternion.identity;
 
-    public Vector3 localEulerAngles
-    {
-        get => localRotation.eulerAngles;
-        set => localRotation = Quaternion.Euler(value);
-    }
+    public Vector3 localEulerAngles => localRotation.eulerAngles;
 
     public Vector3 position
     {

@@ -46,8 +46,6 @@ public struct Vector3
     public static Vector3 Min(Vector3 a, Vector3 b) => new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z));
     public static Vector3 Max(Vector3 a, Vector3 b) => new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z));
     public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
-
-    public override string ToString() => $"({x:0.00}, {y:0.00}, {z:0.00})";
 }
 
 public struct Quaternion
