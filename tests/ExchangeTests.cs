@@ -104,7 +104,7 @@ public sealed class ExchangeTests : TestWorld
     public void TheVanillaExchangeBuysCoinsWithTheGamesCoins()
     {
         Give("Coins", 49);
-        GameObject table = UseTablePart(Player, Vector3.zero, "exchange_vanilla");
+        UseTablePart(Player, Vector3.zero, "exchange_vanilla");
         Assert.Equal("Vanilla Coin Exchange", PanelTexts[0]);
         Assert.Equal(ExchangeCatalog.VanillaCoinTrades.Count + 1, Panel.GetComponentsInChildren<UnityEngine.UI.Button>().Length);
 

@@ -1,6 +1,4 @@
-using System.Linq;
 using System.Reflection;
-using BepInEx.Logging;
 using HarmonyLib;
 using Jotunn.Managers;
 using PelnoVik.Example;
