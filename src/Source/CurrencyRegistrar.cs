@@ -99,7 +99,7 @@ internal static class CurrencyRegistrar
     private static RequirementConfig[] ParseRequirements(string buildCost)
     {
         var requirements = new List<RequirementConfig>();
-        foreach (Match pair in Regex.Matches(buildCost ?? string.Empty, @"\[([^\]]*)\]\[([^\]]*)\]"))
+        foreach (Match pair in Regex.Matches(buildCost, @"\[([^\]]*)\]\[([^\]]*)\]"))
         {
             string prefabName = pair.Groups[1].Value.Trim();
             if (prefabName.Length == 0 || !int.TryParse(pair.Groups[2].Value, out int amount) || amount <= 0)
