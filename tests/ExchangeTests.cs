@@ -115,6 +115,10 @@ public sealed class ExchangeTests : TestWorld
         Give("Coins", 1);
         Click("Purchase 10 Copper Coins");
         Assert.Equal((0, 10), (Count(Inventory, "Coins"), Count(Inventory, "RWc_Deer")));
+
+        Give("Coins", 125);
+        Click("Purchase 25 Copper Coins");
+        Assert.Equal((0, 35), (Count(Inventory, "Coins"), Count(Inventory, "RWc_Deer")));
     }
 
     [Fact]

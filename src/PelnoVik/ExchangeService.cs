@@ -110,7 +110,7 @@ namespace PelnoVik
         {
             new ExchangeOption("Purchase 1 Copper Coin  →  5 Coins", "RWc_Deer", 1, Ingredient("Vanilla Coins", 5, "Coins")),
             new ExchangeOption("Purchase 10 Copper Coins  →  50 Coins", "RWc_Deer", 10, Ingredient("Vanilla Coins", 50, "Coins")),
-            new ExchangeOption("Purchase 25 Copper Coins  →  150 Coins", "RWc_Deer", 25, Ingredient("Vanilla Coins", 150, "Coins")),
+            new ExchangeOption("Purchase 25 Copper Coins  →  125 Coins", "RWc_Deer", 25, Ingredient("Vanilla Coins", 125, "Coins")),
             new ExchangeOption("Purchase 100 Copper Coins  →  500 Coins", "RWc_Deer", 100, Ingredient("Vanilla Coins", 500, "Coins")),
             new ExchangeOption("Purchase 1 Bronze Coin  →  10 Coins", "RWc_Bear", 1, Ingredient("Vanilla Coins", 10, "Coins")),
             new ExchangeOption("Purchase 10 Bronze Coins  →  100 Coins", "RWc_Bear", 10, Ingredient("Vanilla Coins", 100, "Coins")),
