@@ -279,8 +279,7 @@ namespace PelnoVik
 
         private static int GetReserved(Dictionary<ItemDrop.ItemData, int> reserved, ItemDrop.ItemData item)
         {
-            int amount;
-            return reserved.TryGetValue(item, out amount) ? amount : 0;
+            return reserved.TryGetValue(item, out int amount) ? amount : 0;
         }
 
         private static string GetPrefabName(ItemDrop.ItemData item)
